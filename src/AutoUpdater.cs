@@ -8,9 +8,9 @@ namespace GarvaNia
 {
     public class AutoUpdater
     {
-        private string UPDATETXTURL = "http://updates.example/updatefiles/update.txt";
-        private string UPDATEEXEURL = "http://updates.example/updatefiles/GarvaNia.exe";
-        private string UPDATECFGURL = "http://updates.example/updatefiles/GarvaNia.exe.config";
+        private string UPDATETXTURL = Properties.Settings.Default.updateUrl + "update.txt";
+        private string UPDATEEXEURL = Properties.Settings.Default.updateUrl + "GarvaNia.exe";
+        private string UPDATECFGURL = Properties.Settings.Default.updateUrl + "GarvaNia.exe.config";
 
         /// <summary>
         /// Get the web address content of update.txt

@@ -948,7 +948,7 @@ namespace GarvaNia
                     }
                     catch (Exception exp1)
                     {
-                        return true;
+                        return false;
                     }
                 }
                 finally

@@ -25,5 +25,14 @@ namespace GarvaNia.Properties {
                 this["convertUpload"] = value;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://updates.example/updatefiles/")]
+        public string updateUrl {
+            get {
+                return ((string)(this["updateUrl"]));
+            }
+        }
     }
 }

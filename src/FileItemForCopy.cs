@@ -1,0 +1,12 @@
+using System;
+
+namespace GarvaNia
+{
+    [Serializable]
+    public class FileItemForCopy
+    {
+        public string FileId;
+        public string Title;
+        public string MimeType;
+    }
+}

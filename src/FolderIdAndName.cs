@@ -1,0 +1,8 @@
+namespace GarvaNia
+{
+    public class FolderIdAndName
+    {
+        public string FolderId;
+        public string FolderName;
+    }
+}
