@@ -229,11 +229,7 @@ namespace GarvaNia
                 pageToken = page.NextPageToken;
             } while (pageToken != null);
 
-            node.Nodes.Clear();
-            foreach (File folder in folders)
-            {
-                AddFolderNode(node, folder);
-            }
+            SetSubFolderNodes(node, folders);
         }
 
         private async Task ReloadSubFoldersAsync(TreeNode node)
@@ -243,10 +239,28 @@ namespace GarvaNia
             {
                 return;
             }
-            node.Nodes.Clear();
-            foreach (File folder in folders.Items)
+            SetSubFolderNodes(node, folders.Items);
+        }
+
+        /// <summary>
+        /// Keeps the nodes of folders that are still there, so a selected or expanded node stays.
+        /// </summary>
+        private static void SetSubFolderNodes(TreeNode node, IList<File> folders)
+        {
+            foreach (TreeNode child in node.Nodes.Cast<TreeNode>().Where(c => !folders.Any(f => f.Id == c.Name)).ToList())
             {
-                AddFolderNode(node, folder);
+                child.Remove();
+            }
+            foreach (File folder in folders)
+            {
+                if (node.Nodes.ContainsKey(folder.Id))
+                {
+                    node.Nodes[folder.Id].Text = folder.Title;
+                }
+                else
+                {
+                    AddFolderNode(node, folder);
+                }
             }
         }
 
@@ -506,7 +520,11 @@ namespace GarvaNia
             }
             ListViewItem item = AddListItem(folder);
             TreeNode parentNode = UIHelper.GetTreeNodeByFolderId(driveTreeView, m_viewedFolderId);
-            if (parentNode != null && !IsNotLoaded(parentNode))
+            if (parentNode != null && IsNotLoaded(parentNode))
+            {
+                await LoadSubFoldersAsync(parentNode);
+            }
+            else if (parentNode != null)
             {
                 AddFolderNode(parentNode, folder);
             }

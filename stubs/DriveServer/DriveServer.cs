@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -150,7 +151,12 @@ namespace GarvaNia.DriveServer
             try
             {
                 var rawBody = new MemoryStream();
-                request.InputStream.CopyTo(rawBody);
+                Stream input = request.InputStream;
+                if (request.Headers["Content-Encoding"] == "gzip")
+                {
+                    input = new GZipStream(input, CompressionMode.Decompress);
+                }
+                input.CopyTo(rawBody);
                 lock (m_items)
                 {
                     Route(request, response, Encoding.UTF8.GetString(rawBody.ToArray()), rawBody.ToArray());
