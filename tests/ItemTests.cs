@@ -75,7 +75,6 @@ namespace GarvaNia.Tests
             MainForm form = OpenSignedInForm();
             WaitFor(() => Item(form, "readme.txt") != null, "readme.txt");
             Run(SignedInApi().DeleteFilePermanentlyAsync("txt-readme"));
-            AnswerDialogs(DialogResult.OK);
 
             Run(form.RenameItemAsync(Item(form, "readme.txt"), "notes.txt"));
 

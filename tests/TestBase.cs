@@ -10,6 +10,9 @@ using Timer = System.Windows.Forms.Timer;
 using Microsoft.Win32;
 using NUnit.Framework;
 
+// Every test that makes a control runs on the one STA thread, as the window's own thread does.
+[assembly: Apartment(ApartmentState.STA)]
+
 namespace GarvaNia.Tests
 {
     [SetUpFixture]
@@ -30,7 +33,6 @@ namespace GarvaNia.Tests
     /// Each test gets a fresh Drive stand-in server, seeded from stubs/DriveServer/seed.json, and
     /// a stored sign-in token. test.sh runs everything with HOME and XDG_DATA_HOME in a temp folder.
     /// </summary>
-    [Apartment(ApartmentState.STA)]
     public abstract class DriveTestBase
     {
         protected DriveServer.DriveServer Server;
@@ -65,6 +67,8 @@ namespace GarvaNia.Tests
             WriteToken();
             MainForm.s_editingFiles.Clear();
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            // A message box that a test does not expect is closed, so that it fails rather than hangs.
+            AnswerDialogs(DialogResult.OK);
         }
 
         [TearDown]

@@ -252,7 +252,8 @@ namespace GarvaNia.DriveServer
             else if (rest.Length == 2 && method == "GET")
             {
                 DriveItem item = Find(rest[1]);
-                if (query["alt"] == "media")
+                // The client's downloader may add alt=media to a link that has it already.
+                if (query.GetValues("alt") != null && query.GetValues("alt").Contains("media"))
                 {
                     WriteBytes(response, item.Content, "application/octet-stream", request.Headers["Range"]);
                 }

@@ -24,7 +24,9 @@ namespace GarvaNia.Updator
 
             foreach (string fileName in fileNames)
             {
-                System.IO.File.Copy(Path.Combine(Path.GetTempPath(), fileName), Path.Combine(installPath, fileName), true);
+                // A new file rather than an overwrite, so a process that still maps the old one keeps it.
+                System.IO.File.Delete(Path.Combine(installPath, fileName));
+                System.IO.File.Copy(Path.Combine(Path.GetTempPath(), fileName), Path.Combine(installPath, fileName));
             }
             Process.Start(Path.Combine(installPath, "GarvaNia.exe"));
         }

@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using NUnit.Framework;
+using File = Google.Apis.Drive.v2.Data.File;
+
+namespace GarvaNia.Tests
+{
+    public class TransferTests : DriveTestBase
+    {
+        private string m_local;
+
+        [SetUp]
+        public void MakeLocalFolder()
+        {
+            m_local = Path.Combine(Path.GetTempPath(), "garvania-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_local);
+        }
+
+        [TearDown]
+        public void RemoveLocalFolder()
+        {
+            Directory.Delete(m_local, true);
+        }
+
+        private string LocalFile(string relativePath, int size)
+        {
+            string path = Path.Combine(m_local, relativePath);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            var bytes = new byte[size];
+            new Random(size).NextBytes(bytes);
+            System.IO.File.WriteAllBytes(path, bytes);
+            return path;
+        }
+
+        private MainForm OpenProjects()
+        {
+            MainForm form = OpenSignedInForm();
+            WaitFor(() => Item(form, "Projects") != null, "Projects");
+            Run(form.OpenItemAsync((File)Item(form, "Projects").Tag));
+            WaitFor(() => Item(form, "plan.txt") != null, "the Projects list");
+            return form;
+        }
+
+        private static UploadDownloadProgressForm ProgressForm()
+        {
+            return Application.OpenForms.OfType<UploadDownloadProgressForm>().LastOrDefault();
+        }
+
+        private static bool ShowsErrorView(UploadDownloadProgressForm progressForm)
+        {
+            var link = (LinkLabel)typeof(UploadDownloadProgressForm).GetField("logLinkLabel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(progressForm);
+            return !progressForm.IsDisposed && link.Visible;
+        }
+
+        [Test]
+        public void UploadedFilesKeepTheirBytes()
+        {
+            MainForm form = OpenProjects();
+            string big = LocalFile("big.bin", 1300000);
+
+            Run(form.UploadAsync(new[] { big }));
+
+            WaitFor(() => Item(form, "big.bin") != null, "big.bin in the list");
+            string back = Path.Combine(m_local, "back.bin");
+            Assert.IsTrue(Run(SignedInApi().DownloadFileAsync((File)Item(form, "big.bin").Tag, back)));
+            CollectionAssert.AreEqual(System.IO.File.ReadAllBytes(big), System.IO.File.ReadAllBytes(back));
+        }
+
+        [Test]
+        public void AnUploadedFolderTreeDownloadsBackTheSame()
+        {
+            MainForm form = OpenProjects();
+            LocalFile("tree/a.txt", 10);
+            LocalFile("tree/sub/b.bin", 600000);
+            LocalFile("tree/sub/deeper/c.txt", 0);
+
+            Run(form.UploadAsync(new[] { Path.Combine(m_local, "tree") }));
+            WaitFor(() => Item(form, "tree") != null, "the uploaded folder");
+            string target = Path.Combine(m_local, "down");
+            Directory.CreateDirectory(Path.Combine(target, "tree"));
+
+            Run(form.DownloadAsync(new[] { (File)Item(form, "tree").Tag }.ToList(), target));
+
+            // The name is taken, so the download lands in tree_1.
+            foreach (string original in Directory.GetFiles(Path.Combine(m_local, "tree"), "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(target, "tree_1", original.Substring(Path.Combine(m_local, "tree").Length + 1));
+                CollectionAssert.AreEqual(System.IO.File.ReadAllBytes(original), System.IO.File.ReadAllBytes(copy), copy);
+            }
+        }
+
+        [Test]
+        public void WithTheConvertSettingADocxBecomesAGoogleDoc()
+        {
+            MainForm form = OpenProjects();
+            form.convertUploadMenuItem.Checked = true;
+            try
+            {
+                Properties.Settings.Default.Reload();
+                Assert.IsTrue(HelperUtilities.GetConvertUploadSetting(), "the setting is saved");
+
+                Run(form.UploadAsync(new[] { LocalFile("letter.docx", 100), LocalFile("table.csv", 50) }));
+
+                WaitFor(() => Item(form, "table.csv") != null, "the uploads");
+                Assert.AreEqual(DocsMimeType.DOCUMENT, ((File)Item(form, "letter.docx").Tag).MimeType);
+                Assert.AreEqual(DocsMimeType.SPREADSHEET, ((File)Item(form, "table.csv").Tag).MimeType);
+            }
+            finally
+            {
+                form.convertUploadMenuItem.Checked = false;
+            }
+        }
+
+        [Test]
+        public void CancelStopsTheUploadBeforeTheNextFile()
+        {
+            MainForm form = OpenProjects();
+            string[] files = { LocalFile("one.bin", 700000), LocalFile("two.bin", 700000) };
+
+            var upload = form.UploadAsync(files);
+            ProgressForm().m_cancelTokenSource.Cancel();
+            Run(upload);
+
+            WaitFor(() => Item(form, "plan.txt") != null, "the refreshed list");
+            Assert.IsNull(Item(form, "two.bin"));
+        }
+
+        [Test]
+        public void AnOpenedFileThatChangesIsSentBack()
+        {
+            MainForm form = OpenSignedInForm();
+            WaitFor(() => Item(form, "readme.txt") != null, "readme.txt");
+
+            // No application opens it here; the record stays and is watched.
+            Run(form.OpenItemAsync((File)Item(form, "readme.txt").Tag));
+            FileInEdit record = MainForm.s_editingFiles.Single();
+            Assert.AreEqual("Hello from the Drive stand-in.\n", System.IO.File.ReadAllText(record.FileLocalPath));
+            System.IO.File.WriteAllText(record.FileLocalPath, "Edited here, and longer than before.");
+            System.IO.File.SetLastWriteTime(record.FileLocalPath, DateTime.Now.AddMinutes(1));
+
+            WaitFor(() =>
+            {
+                var list = Run(SignedInApi().GetFilesAsync(GlobalVars.ROOT, null));
+                return list.Items.Single(f => f.Id == "txt-readme").FileSize == 36;
+            }, "the edit on the Drive");
+            form.Close();
+            Assert.IsFalse(System.IO.File.Exists(record.FileLocalPath), "closing cleans the temp folder");
+        }
+
+        [Test]
+        public void ATransferWithErrorsShowsTheErrorViewAndLogsThem()
+        {
+            MainForm form = OpenProjects();
+            Run(SignedInApi().DeleteFilePermanentlyAsync("fld-projects"));
+
+            Run(form.UploadAsync(new[] { LocalFile("lost.txt", 5) }));
+
+            Assert.IsTrue(ShowsErrorView(ProgressForm()));
+            StringAssert.Contains("lost.txt", System.IO.File.ReadAllText(ErrorLogPath));
+        }
+    }
+}
