@@ -53,6 +53,8 @@ namespace GarvaNia
                 fileImageList.Images.Add(new Bitmap(16, 16));
             }
             fileListView.ListViewItemSorter = m_columnSorter;
+            // Mono lays a tool strip text box out with no width; a minimum size keeps it usable.
+            searchTextBox.TextBox.MinimumSize = new Size(200, 0);
             HistoryNavigated += MainForm_HistoryNavigated;
 
             m_driveApi = new GDriveAPI(this);
