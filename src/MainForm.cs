@@ -440,6 +440,17 @@ namespace GarvaNia
             HistoryNavigated?.Invoke(this, new HistoryEventArgs<string>(m_history[index]));
         }
 
+        private void MainForm_KeyDown(object sender, KeyEventArgs e)
+        {
+            // Mono does not always pass these menu shortcuts to their items.
+            ToolStripMenuItem shortcutItem = new[] { backMenuItem, forwardMenuItem, refreshMenuItem }.FirstOrDefault(item => item.ShortcutKeys == e.KeyData);
+            if (shortcutItem != null)
+            {
+                shortcutItem.PerformClick();
+                e.Handled = true;
+            }
+        }
+
         private void backButton_Click(object sender, EventArgs e)
         {
             MoveInHistory(-1);
