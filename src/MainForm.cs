@@ -108,8 +108,9 @@ namespace GarvaNia
         {
             await m_driveApi.RevokeOAuthToken();
             GlobalVars.UserAccountEmail = null;
-            m_listGeneration++;
+            // Clearing the tree can select a node on its way out; the listing that starts is dropped.
             driveTreeView.Nodes.Clear();
+            m_listGeneration++;
             fileListView.Items.Clear();
             m_viewedFolderId = null;
             m_history.Clear();

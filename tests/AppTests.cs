@@ -19,6 +19,7 @@ namespace GarvaNia.Tests
 
             form.signOutMenuItem.PerformClick();
             WaitFor(() => !System.IO.File.Exists(TokenPath), "the token to be removed");
+            Run(System.Threading.Tasks.Task.Delay(500));
             Assert.AreEqual(0, form.driveTreeView.Nodes.Count);
             Assert.AreEqual(0, form.fileListView.Items.Count);
             Assert.AreEqual("Not signed in", form.accountStatusLabel.Text);
