@@ -88,6 +88,12 @@ namespace GarvaNia
             this.ctxDeleteForeverMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator7 = new System.Windows.Forms.ToolStripSeparator();
             this.ctxNewFolderMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.ctxNewMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.ctxNewDocsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.ctxNewSheetsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.ctxNewSlidesMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.ctxNewFormsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.ctxNewDrawingsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             ((System.ComponentModel.ISupportInitialize)(this.mainSplitContainer)).BeginInit();
             this.mainSplitContainer.Panel1.SuspendLayout();
             this.mainSplitContainer.Panel2.SuspendLayout();
@@ -468,6 +474,52 @@ namespace GarvaNia
             this.ctxNewFolderMenuItem.Text = "New folder";
             this.ctxNewFolderMenuItem.Click += new System.EventHandler(this.newFolderMenuItem_Click);
             // 
+            // ctxNewDocsMenuItem
+            // 
+            this.ctxNewDocsMenuItem.Name = "ctxNewDocsMenuItem";
+            this.ctxNewDocsMenuItem.Text = "Google Docs";
+            this.ctxNewDocsMenuItem.Tag = GarvaNia.DocsMimeType.DOCUMENT;
+            this.ctxNewDocsMenuItem.Click += new System.EventHandler(this.newGoogleFileMenuItem_Click);
+            // 
+            // ctxNewSheetsMenuItem
+            // 
+            this.ctxNewSheetsMenuItem.Name = "ctxNewSheetsMenuItem";
+            this.ctxNewSheetsMenuItem.Text = "Google Sheets";
+            this.ctxNewSheetsMenuItem.Tag = GarvaNia.DocsMimeType.SPREADSHEET;
+            this.ctxNewSheetsMenuItem.Click += new System.EventHandler(this.newGoogleFileMenuItem_Click);
+            // 
+            // ctxNewSlidesMenuItem
+            // 
+            this.ctxNewSlidesMenuItem.Name = "ctxNewSlidesMenuItem";
+            this.ctxNewSlidesMenuItem.Text = "Google Slides";
+            this.ctxNewSlidesMenuItem.Tag = GarvaNia.DocsMimeType.PRESENTATION;
+            this.ctxNewSlidesMenuItem.Click += new System.EventHandler(this.newGoogleFileMenuItem_Click);
+            // 
+            // ctxNewFormsMenuItem
+            // 
+            this.ctxNewFormsMenuItem.Name = "ctxNewFormsMenuItem";
+            this.ctxNewFormsMenuItem.Text = "Google Forms";
+            this.ctxNewFormsMenuItem.Tag = GarvaNia.DocsMimeType.FORM;
+            this.ctxNewFormsMenuItem.Click += new System.EventHandler(this.newGoogleFileMenuItem_Click);
+            // 
+            // ctxNewDrawingsMenuItem
+            // 
+            this.ctxNewDrawingsMenuItem.Name = "ctxNewDrawingsMenuItem";
+            this.ctxNewDrawingsMenuItem.Text = "Google Drawings";
+            this.ctxNewDrawingsMenuItem.Tag = GarvaNia.DocsMimeType.DRAWING;
+            this.ctxNewDrawingsMenuItem.Click += new System.EventHandler(this.newGoogleFileMenuItem_Click);
+            // 
+            // ctxNewMenuItem
+            // 
+            this.ctxNewMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.ctxNewDocsMenuItem,
+            this.ctxNewSheetsMenuItem,
+            this.ctxNewSlidesMenuItem,
+            this.ctxNewFormsMenuItem,
+            this.ctxNewDrawingsMenuItem});
+            this.ctxNewMenuItem.Name = "ctxNewMenuItem";
+            this.ctxNewMenuItem.Text = "New";
+            // 
             // mainToolStrip
             // 
             this.mainToolStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
@@ -598,7 +650,8 @@ namespace GarvaNia
             this.ctxRestoreMenuItem,
             this.ctxDeleteForeverMenuItem,
             this.toolStripSeparator7,
-            this.ctxNewFolderMenuItem});
+            this.ctxNewFolderMenuItem,
+            this.ctxNewMenuItem});
             this.fileContextMenuStrip.Name = "fileContextMenuStrip";
             // 
             // fileImageList
@@ -736,5 +789,11 @@ namespace GarvaNia
         internal System.Windows.Forms.ToolStripMenuItem ctxDeleteForeverMenuItem;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator7;
         internal System.Windows.Forms.ToolStripMenuItem ctxNewFolderMenuItem;
+        internal System.Windows.Forms.ToolStripMenuItem ctxNewMenuItem;
+        internal System.Windows.Forms.ToolStripMenuItem ctxNewDocsMenuItem;
+        internal System.Windows.Forms.ToolStripMenuItem ctxNewSheetsMenuItem;
+        internal System.Windows.Forms.ToolStripMenuItem ctxNewSlidesMenuItem;
+        internal System.Windows.Forms.ToolStripMenuItem ctxNewFormsMenuItem;
+        internal System.Windows.Forms.ToolStripMenuItem ctxNewDrawingsMenuItem;
     }
 }
