@@ -151,6 +151,22 @@ namespace GarvaNia.Tests
         }
 
         [Test]
+        public void AnEditThatCannotBeSentIsLoggedAndKeptForTheNextTick()
+        {
+            MainForm form = OpenSignedInForm();
+            WaitFor(() => Item(form, "readme.txt") != null, "readme.txt");
+            Run(form.OpenItemAsync((File)Item(form, "readme.txt").Tag));
+            FileInEdit record = MainForm.s_editingFiles.Single();
+            DateTime openedTime = record.LastWriteTime;
+            Run(SignedInApi().DeleteFilePermanentlyAsync("txt-readme"));
+
+            System.IO.File.SetLastWriteTime(record.FileLocalPath, DateTime.Now.AddMinutes(1));
+
+            WaitFor(() => System.IO.File.ReadAllText(ErrorLogPath).Contains("Sending the edited file"), "the logged failure");
+            Assert.AreEqual(openedTime, record.LastWriteTime);
+        }
+
+        [Test]
         public void ATransferWithErrorsShowsTheErrorViewAndLogsThem()
         {
             MainForm form = OpenProjects();
