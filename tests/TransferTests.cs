@@ -128,15 +128,23 @@ namespace GarvaNia.Tests
             Assert.IsNull(Item(form, "two.bin"));
         }
 
+        /// <summary>
+        /// Opens readme.txt from My Drive; no application opens it here, so the record stays and is watched.
+        /// </summary>
+        private FileInEdit OpenReadme(out MainForm form)
+        {
+            form = OpenSignedInForm();
+            MainForm shown = form;
+            WaitFor(() => Item(shown, "readme.txt") != null, "readme.txt");
+            Run(form.OpenItemAsync((File)Item(form, "readme.txt").Tag));
+            return MainForm.s_editingFiles.Single();
+        }
+
         [Test]
         public void AnOpenedFileThatChangesIsSentBack()
         {
-            MainForm form = OpenSignedInForm();
-            WaitFor(() => Item(form, "readme.txt") != null, "readme.txt");
-
-            // No application opens it here; the record stays and is watched.
-            Run(form.OpenItemAsync((File)Item(form, "readme.txt").Tag));
-            FileInEdit record = MainForm.s_editingFiles.Single();
+            MainForm form;
+            FileInEdit record = OpenReadme(out form);
             Assert.AreEqual("Hello from the Drive stand-in.\n", System.IO.File.ReadAllText(record.FileLocalPath));
             System.IO.File.WriteAllText(record.FileLocalPath, "Edited here, and longer than before.");
             System.IO.File.SetLastWriteTime(record.FileLocalPath, DateTime.Now.AddMinutes(1));
@@ -153,10 +161,8 @@ namespace GarvaNia.Tests
         [Test]
         public void AnEditThatCannotBeSentIsLoggedAndKeptForTheNextTick()
         {
-            MainForm form = OpenSignedInForm();
-            WaitFor(() => Item(form, "readme.txt") != null, "readme.txt");
-            Run(form.OpenItemAsync((File)Item(form, "readme.txt").Tag));
-            FileInEdit record = MainForm.s_editingFiles.Single();
+            MainForm form;
+            FileInEdit record = OpenReadme(out form);
             DateTime openedTime = record.LastWriteTime;
             Run(SignedInApi().DeleteFilePermanentlyAsync("txt-readme"));
 
