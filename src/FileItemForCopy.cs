@@ -8,5 +8,6 @@ namespace GarvaNia
         public string FileId;
         public string Title;
         public string MimeType;
+        public string ParentFolderId;   // the folder that a cut item leaves
     }
 }

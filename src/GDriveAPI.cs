@@ -286,10 +286,10 @@ namespace GarvaNia
                 {
                     request.OrderBy = orderBy;
                 }
-                // Parents is not requested, so listed items carry no parent list, and moves need
-                // the original parent id from the caller. downloadUrl, exportLinks and selfLink
+                // Parents is requested for a move of an item listed in a view or a search, where
+                // the caller knows no folder. downloadUrl, exportLinks and selfLink
                 // are requested for GetDownloadUrlForCloudFile.
-                request.Fields = "items(id,etag,selfLink,thumbnailLink,title,mimeType,labels,ownedByMe,ownerNames,downloadUrl,exportLinks,modifiedDate,sharedWithMeDate,sharingUser,fileSize,alternateLink,quotaBytesUsed,editable),nextLink,nextPageToken,selfLink";
+                request.Fields = "items(id,etag,selfLink,thumbnailLink,title,mimeType,parents,labels,ownedByMe,ownerNames,downloadUrl,exportLinks,modifiedDate,sharedWithMeDate,sharingUser,fileSize,alternateLink,quotaBytesUsed,editable),nextLink,nextPageToken,selfLink";
                 if (String.IsNullOrEmpty(pageToken) == false)
                 {
                     request.PageToken = pageToken;
@@ -788,12 +788,12 @@ namespace GarvaNia
             return null;
         }
 
-        public async Task DownloadFileToLocalFolderWithProgress(File theFile, String localParentFolderPath, UploadDownloadProgressForm progressForm = null)
+        public async Task<bool> DownloadFileToLocalFolderWithProgress(File theFile, String localParentFolderPath, UploadDownloadProgressForm progressForm = null)
         {
             if (theFile == null ||
                 String.IsNullOrEmpty(theFile.Id))
             {
-                return;
+                return false;
             }
         
             Directory.CreateDirectory(localParentFolderPath);
@@ -802,9 +802,9 @@ namespace GarvaNia
             String filePath = Path.Combine(localParentFolderPath, tmpfileName);
 
             // Unlike the temp-folder path, this never overwrites; an existing name is replaced by
-            // an unconflicting one. The download result is not reported.
+            // an unconflicting one. The download result is handed on.
             filePath = HelperUtilities.GetUnconflictFileNameIfNameExist(filePath);
-            await DownloadFileAsync(theFile, filePath, progressForm);
+            return await DownloadFileAsync(theFile, filePath, progressForm);
         }
 
         public String GetNormalizedNameWithRightExt(File theFile)
@@ -920,19 +920,19 @@ namespace GarvaNia
                     request.ChunkSize = 1048576;
                     request.ProgressChanged += progress =>
                     {
-                        // The status label is written only while it is empty, so a message already
-                        // shown there is left in place.
+                        // While uploading, the status label is written only when it is empty, so a
+                        // message already shown there is left in place. Completion clears it.
                         if (String.IsNullOrEmpty(mainFormInstance.TransferStatusBarLabel.Text))
                         {
                             if (progress.Status == UploadStatus.Uploading)
                             {
-                                mainFormInstance.TransferStatusBarLabel.Text = "Uploading" + file.Title + "...";
-                            }
-                            if (progress.Status == UploadStatus.Completed)
-                            {
-                                mainFormInstance.TransferStatusBarLabel.Text = String.Empty;
+                                mainFormInstance.TransferStatusBarLabel.Text = "Uploading " + file.Title + "...";
                             }
                         }                            
+                        if (progress.Status == UploadStatus.Completed)
+                        {
+                            mainFormInstance.TransferStatusBarLabel.Text = String.Empty;
+                        }
                     };
                     await request.UploadAsync();
                 }

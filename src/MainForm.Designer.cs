@@ -599,7 +599,6 @@ namespace GarvaNia
             this.fileListView.Dock = System.Windows.Forms.DockStyle.Fill;
             this.fileListView.FullRowSelect = true;
             this.fileListView.HideSelection = false;
-            this.fileListView.LabelEdit = true;
             this.fileListView.Location = new System.Drawing.Point(0, 0);
             this.fileListView.Name = "fileListView";
             this.fileListView.Size = new System.Drawing.Size(640, 490);

@@ -52,7 +52,6 @@ namespace GarvaNia
             {
                 fileImageList.Images.Add(new Bitmap(16, 16));
             }
-            fileListView.ListViewItemSorter = m_columnSorter;
             // Mono lays a tool strip text box out with no width; a minimum size keeps it usable.
             searchTextBox.TextBox.MinimumSize = new Size(200, 0);
             HistoryNavigated += MainForm_HistoryNavigated;
@@ -340,6 +339,9 @@ namespace GarvaNia
                 m_columnSorter.SortColumn = e.Column;
                 m_columnSorter.order = SortOrder.Ascending;
             }
+            // Set only now: Mono sorts again after each added item, and an order of None
+            // would jumble the server's order.
+            fileListView.ListViewItemSorter = m_columnSorter;
             fileListView.Sort();
         }
 
@@ -404,6 +406,11 @@ namespace GarvaNia
                 return;
             }
             e.SuppressKeyPress = true;
+            // Signed out, the service of the last sign-in is still there; the list stays empty.
+            if (GlobalVars.UserAccountEmail == null)
+            {
+                return;
+            }
             string searchText = searchTextBox.Text;
             driveTreeView.SelectedNode = null;
             m_viewedFolderId = null;
@@ -542,8 +549,9 @@ namespace GarvaNia
             {
                 AddFolderNode(parentNode, folder);
             }
+            fileListView.SelectedItems.Clear();
             item.Selected = true;
-            item.BeginEdit();
+            BeginRename(item);
         }
 
         private async void newFolderMenuItem_Click(object sender, EventArgs e)
@@ -566,17 +574,29 @@ namespace GarvaNia
         {
             if (fileListView.SelectedItems.Count == 1)
             {
-                fileListView.SelectedItems[0].BeginEdit();
+                BeginRename(fileListView.SelectedItems[0]);
             }
+        }
+
+        /// <summary>
+        /// LabelEdit is on only for this edit: Mono begins one on a click on a selected item,
+        /// even the first click of a double-click.
+        /// </summary>
+        private void BeginRename(ListViewItem item)
+        {
+            fileListView.LabelEdit = true;
+            item.BeginEdit();
         }
 
         private async void fileListView_AfterLabelEdit(object sender, LabelEditEventArgs e)
         {
+            fileListView.LabelEdit = false;
             ListViewItem item = fileListView.Items[e.Item];
             string newTitle = e.Label;
-            if (newTitle != null && newTitle.EndsWith(GlobalVars.STARSUFFIX))
+            if (newTitle != null)
             {
-                newTitle = newTitle.Substring(0, newTitle.Length - GlobalVars.STARSUFFIX.Length);
+                // The edit starts with the suffix of a starred item, and text may be typed after it.
+                newTitle = newTitle.Replace(GlobalVars.STARSUFFIX, string.Empty);
             }
             // The item's text is set from the answer, not from the edit.
             e.CancelEdit = true;
@@ -696,9 +716,14 @@ namespace GarvaNia
             }
             DataForClipboard data = new DataForClipboard();
             data.isCopy = isCopy;
-            data.originalParentFolderId = m_viewedFolderId;
+            // A view or a search is no folder; there each item leaves its own parent.
+            data.originalParentFolderId = IsFolderViewed() ? m_viewedFolderId : null;
             data.fileList = SelectedItems().Select(item => (File)item.Tag)
-                                           .Select(file => new FileItemForCopy { FileId = file.Id, Title = file.Title, MimeType = file.MimeType })
+                                           .Select(file => new FileItemForCopy
+                                           {
+                                               FileId = file.Id, Title = file.Title, MimeType = file.MimeType,
+                                               ParentFolderId = data.originalParentFolderId ?? file.Parents?.Select(p => p.Id).FirstOrDefault(),
+                                           })
                                            .ToList();
             Clipboard.SetData(GlobalVars.LISTVIEW_CLIPBOARD_FORMAT, data);
         }
@@ -729,21 +754,24 @@ namespace GarvaNia
                     File copiedFile = await m_driveApi.CopyAFile(fileItem.FileId, fileItem.Title);
                     if (copiedFile != null)
                     {
-                        await m_driveApi.MoveFileToAnotherFolderAsync(copiedFile.Id, data.originalParentFolderId, targetFolderId, false);
+                        await m_driveApi.MoveFileToAnotherFolderAsync(copiedFile.Id, fileItem.ParentFolderId, targetFolderId, false);
                     }
                 }
                 else
                 {
-                    await m_driveApi.MoveFileToAnotherFolderAsync(fileItem.FileId, data.originalParentFolderId, targetFolderId, false);
+                    await m_driveApi.MoveFileToAnotherFolderAsync(fileItem.FileId, fileItem.ParentFolderId, targetFolderId, false);
                 }
             }
             if (!data.isCopy)
             {
                 Clipboard.Clear();
-                TreeNode originalNode = data.originalParentFolderId == null ? null : UIHelper.GetTreeNodeByFolderId(driveTreeView, data.originalParentFolderId);
-                if (originalNode != null && !IsNotLoaded(originalNode))
+                foreach (string originalParentFolderId in data.fileList.Select(f => f.ParentFolderId).Where(id => id != null).Distinct())
                 {
-                    await ReloadSubFoldersAsync(originalNode);
+                    TreeNode originalNode = UIHelper.GetTreeNodeByFolderId(driveTreeView, originalParentFolderId);
+                    if (originalNode != null && !IsNotLoaded(originalNode))
+                    {
+                        await ReloadSubFoldersAsync(originalNode);
+                    }
                 }
             }
             await RefreshAsync();
@@ -914,8 +942,7 @@ namespace GarvaNia
             {
                 progressForm.UpdateFileDisplayInfo(file.Title);
                 progressForm.ShowFileSize(file.FileSize ?? 0);
-                await m_driveApi.DownloadFileToLocalFolderWithProgress(file, localFolderPath, progressForm);
-                return 0;
+                return await m_driveApi.DownloadFileToLocalFolderWithProgress(file, localFolderPath, progressForm) ? 0 : 1;
             }
             catch (Exception exp)
             {
@@ -940,7 +967,16 @@ namespace GarvaNia
                 FolderPathInfo folderInfo = folderQueue.Dequeue();
                 List<FolderIdAndName> pathWithFolder = new List<FolderIdAndName>(folderInfo.FolderPath) { folderInfo.FolderIdName };
                 string localPath = pathWithFolder.Aggregate(localFolderPath, (parent, f) => Path.Combine(parent, f.FolderName));
-                Directory.CreateDirectory(localPath);
+                try
+                {
+                    Directory.CreateDirectory(localPath);
+                }
+                catch (Exception exp)
+                {
+                    ErrorLogHelper.LogErrorMsg("Creating the folder " + localPath + " failed.", exp);
+                    errorCount++;
+                    continue;
+                }
 
                 FileList subFolders = await m_driveApi.GetAllSubFoldersAsync(folderInfo.FolderIdName.FolderId);
                 if (subFolders == null)

@@ -25,6 +25,9 @@ namespace GarvaNia.Tests
             Assert.AreEqual("Not signed in", form.accountStatusLabel.Text);
             Assert.IsNull(GlobalVars.UserAccountEmail);
             Assert.IsTrue(form.signInMenuItem.Enabled);
+            BrowseTests.Search(form, "readme");
+            Run(System.Threading.Tasks.Task.Delay(500));
+            Assert.AreEqual(0, form.fileListView.Items.Count, "no search while signed out");
 
             WriteToken();
             form.signInMenuItem.PerformClick();

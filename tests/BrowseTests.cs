@@ -90,6 +90,22 @@ namespace GarvaNia.Tests
             Assert.AreEqual("readme.txt", Titles(form)[0]);
         }
 
+        [Test]
+        public void AListingOfMoreThanSixteenItemsKeepsTheServersOrder()
+        {
+            GDriveAPI api = SignedInApi();
+            for (int i = 1; i <= 12; i++)
+            {
+                Run(api.CreateFolderAsync("note " + i.ToString("00"), GlobalVars.ROOT));
+            }
+            string[] serverOrder = Run(api.GetFilesAsync(GlobalVars.ROOT, null)).Items.Select(f => f.Title).ToArray();
+
+            MainForm form = OpenSignedInForm();
+            WaitFor(() => Titles(form).Length == 18, "My Drive's 18 items");
+
+            CollectionAssert.AreEqual(serverOrder, Titles(form));
+        }
+
         private static void ClickColumn(MainForm form, int column)
         {
             typeof(MainForm).GetMethod("fileListView_ColumnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
@@ -120,7 +136,7 @@ namespace GarvaNia.Tests
             WaitFor(() => Titles(form).Length == 1 && Titles(form)[0] == "Meeting notes", "the content match");
         }
 
-        private static void Search(MainForm form, string text)
+        internal static void Search(MainForm form, string text)
         {
             form.searchTextBox.Text = text;
             typeof(MainForm).GetMethod("searchTextBox_KeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)

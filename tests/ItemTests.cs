@@ -35,10 +35,12 @@ namespace GarvaNia.Tests
         public void NewFolderAppearsInTheListAndTheTree()
         {
             MainForm form = OpenFolder("Projects", "plan.txt");
+            SelectOnly(form, "plan.txt");
 
             Run(form.NewFolderAsync());
 
             File folder = (File)Item(form, "New folder").Tag;
+            CollectionAssert.AreEqual(new[] { folder.Id }, form.fileListView.SelectedItems.Cast<ListViewItem>().Select(i => i.Name), "only the new folder is selected");
             Assert.IsNotNull(form.driveTreeView.Nodes.Find(folder.Id, true).FirstOrDefault());
             Refresh(form, "New folder");
         }
@@ -67,6 +69,11 @@ namespace GarvaNia.Tests
             Assert.AreEqual("Pictures" + GlobalVars.STARSUFFIX, Item(form, "Pictures").Text);
             Assert.AreEqual("Pictures", form.driveTreeView.Nodes.Find("fld-photos", true)[0].Text);
             Refresh(form, "Pictures");
+
+            // Text typed after the star suffix of the edit box.
+            typeof(MainForm).GetMethod("fileListView_AfterLabelEdit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                            .Invoke(form, new object[] { form.fileListView, new LabelEditEventArgs(Item(form, "Budget 2026").Index, "Budget 2026" + GlobalVars.STARSUFFIX + " Q1") });
+            WaitFor(() => Item(form, "Budget 2026 Q1") != null, "the title without the suffix");
         }
 
         [Test]
@@ -144,6 +151,34 @@ namespace GarvaNia.Tests
             WaitFor(() => Item(form, "beach.jpg") != null, "the Starred view");
             Run(form.PasteAsync());
             CollectionAssert.AreEquivalent(new[] { "Photos", "Budget 2026", "beach.jpg" }, Titles(form));
+        }
+
+        [Test]
+        public void CutOrCopyInAViewLeavesOnlyTheFolderPastedInto()
+        {
+            MainForm form = OpenSignedInForm();
+            form.driveTreeView.SelectedNode = form.driveTreeView.Nodes[GlobalVars.STARRED];
+            WaitFor(() => Item(form, "beach.jpg") != null, "the Starred view");
+            SelectOnly(form, "Budget 2026");
+            form.cutMenuItem.PerformClick();
+            form.driveTreeView.SelectedNode = form.driveTreeView.Nodes[GlobalVars.ROOT];
+            WaitFor(() => Item(form, "Projects") != null, "My Drive");
+            Run(form.OpenItemAsync((File)Item(form, "Projects").Tag));
+            Run(form.PasteAsync());
+            WaitFor(() => Item(form, "Budget 2026") != null, "Budget 2026 in Projects");
+
+            form.driveTreeView.SelectedNode = form.driveTreeView.Nodes[GlobalVars.STARRED];
+            WaitFor(() => Item(form, "beach.jpg") != null, "the Starred view");
+            SelectOnly(form, "beach.jpg");
+            form.copyMenuItem.PerformClick();
+            form.backButton.PerformClick();
+            WaitFor(() => Item(form, "plan.txt") != null, "Projects again");
+            Run(form.PasteAsync());
+            WaitFor(() => Item(form, "Copy of beach.jpg") != null, "the copy in Projects");
+
+            GDriveAPI api = SignedInApi();
+            Assert.IsFalse(Run(api.GetFilesAsync(GlobalVars.ROOT, null)).Items.Any(f => f.Title == "Budget 2026"), "the cut item left My Drive");
+            Assert.IsFalse(Run(api.GetFilesAsync("fld-trips", null)).Items.Any(f => f.Title == "Copy of beach.jpg"), "no copy beside the original");
         }
 
         [Test]

@@ -146,14 +146,19 @@ namespace GarvaNia.Tests
             MainForm form;
             FileInEdit record = OpenReadme(out form);
             Assert.AreEqual("Hello from the Drive stand-in.\n", System.IO.File.ReadAllText(record.FileLocalPath));
-            System.IO.File.WriteAllText(record.FileLocalPath, "Edited here, and longer than before.");
+            string firstLabelText = null;
+            form.TransferStatusBarLabel.TextChanged += (s, e) => firstLabelText = firstLabelText ?? form.TransferStatusBarLabel.Text;
+            // More than the first 1 MiB chunk, so the status bar shows the upload.
+            System.IO.File.WriteAllText(record.FileLocalPath, new string('e', 1700000));
             System.IO.File.SetLastWriteTime(record.FileLocalPath, DateTime.Now.AddMinutes(1));
 
             WaitFor(() =>
             {
                 var list = Run(SignedInApi().GetFilesAsync(GlobalVars.ROOT, null));
-                return list.Items.Single(f => f.Id == "txt-readme").FileSize == 36;
+                return list.Items.Single(f => f.Id == "txt-readme").FileSize == 1700000;
             }, "the edit on the Drive");
+            Assert.AreEqual("Uploading readme.txt...", firstLabelText);
+            WaitFor(() => form.TransferStatusBarLabel.Text == string.Empty, "the status bar to be empty again");
             form.Close();
             Assert.IsFalse(System.IO.File.Exists(record.FileLocalPath), "closing cleans the temp folder");
         }
@@ -182,6 +187,21 @@ namespace GarvaNia.Tests
 
             Assert.IsTrue(ShowsErrorView(ProgressForm()));
             StringAssert.Contains("lost.txt", System.IO.File.ReadAllText(ErrorLogPath));
+        }
+
+        [Test]
+        public void DownloadsWhereNoFileOrFolderCanBeMadeShowTheErrorView()
+        {
+            MainForm form = OpenSignedInForm();
+            WaitFor(() => Item(form, "Projects") != null, "My Drive's list");
+
+            // Nothing can be made in /proc, not even by root.
+            Run(form.DownloadAsync(new[] { (File)Item(form, "readme.txt").Tag }.ToList(), "/proc"));
+            Assert.IsTrue(ShowsErrorView(ProgressForm()), "a file");
+
+            Run(form.DownloadAsync(new[] { (File)Item(form, "Projects").Tag }.ToList(), "/proc"));
+            Assert.IsTrue(ShowsErrorView(ProgressForm()), "a folder");
+            StringAssert.Contains("/proc/Projects", System.IO.File.ReadAllText(ErrorLogPath));
         }
     }
 }

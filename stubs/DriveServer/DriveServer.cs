@@ -301,6 +301,11 @@ namespace GarvaNia.DriveServer
                 {
                     Find(parentId);
                 }
+                // As Drive does, a folder cannot go into itself or into one of its subfolders.
+                if (IsSelfOrInside(parentId, item.Id))
+                {
+                    throw new HttpError(400, "A folder cannot be moved into itself or its subfolder: " + parentId);
+                }
                 if (!item.Parents.Contains(parentId))
                 {
                     item.Parents.Add(parentId);
@@ -394,6 +399,11 @@ namespace GarvaNia.DriveServer
                     Delete(child);
                 }
             }
+        }
+
+        private bool IsSelfOrInside(string folderId, string ancestorId)
+        {
+            return folderId == ancestorId || (m_items.ContainsKey(folderId) && m_items[folderId].Parents.Any(p => IsSelfOrInside(p, ancestorId)));
         }
 
         private bool IsTrashed(DriveItem item)
