@@ -487,9 +487,8 @@ namespace GarvaNia
             if (needReTry == true) // Retry process
             {
                 // Random.Next(1, 1000) gives 1 to 999, so the pause is 2.001 to 2.999 s.
-                // Thread.Sleep blocks the calling thread for that time.
                 int ranNum = (new Random()).Next(1, 1000);
-                Thread.Sleep(2000 + ranNum);
+                await TaskEx.Delay(2000 + ranNum);
 
                 // Retry with the original isConvert
                 retFile = await UploadFileAsyncInternal(localFilePath, targetFolderId, isConvert, progressForm);
@@ -689,15 +688,24 @@ namespace GarvaNia
                         }
                         await TaskEx.Delay(20);
                     }
+                    else
+                    {
+                        // The downloader reports a failure through its status; the fallback below takes it.
+                        throw progress.Exception;
+                    }
                 }
             }
             catch (Exception exp3)
             {
-                // Any exception from the first attempt lands here, including cancellation from the
-                // progress handler. The fallback waits 1.001 to 1.999 s, then makes one plain GET
-                // without progress or cancellation.
+                // Cancellation from the progress handler is passed to the caller, as for uploads.
+                if (exp3 is OperationCanceledException)
+                {
+                    throw;
+                }
+                // Any other failure of the first attempt lands here. The fallback waits 1.001 to
+                // 1.999 s, then makes one plain GET without progress or cancellation.
                 int ranNum = (new Random()).Next(1, 1000);
-                Thread.Sleep(1000 + ranNum);
+                await TaskEx.Delay(1000 + ranNum);
 
                 if (file.MimeType == "application/vnd.google-apps.file")
                 {
@@ -714,7 +722,7 @@ namespace GarvaNia
                     {
                         // Result blocks this thread until the response stream is available; the
                         // copy below is synchronous too.
-                        Stream rspStream = responseContent.Result;
+                        using (Stream rspStream = responseContent.Result)
                         using (FileStream fileStream = System.IO.File.Create(destFilePath))
                         {
                             rspStream.CopyTo(fileStream);
@@ -915,8 +923,8 @@ namespace GarvaNia
                     file = await m_driveService.Files.Get(fileId).ExecuteAsync();
 
                     var request = m_driveService.Files.Update(file, fileId, stream, file.MimeType);
-                    // The first attempt uses 1 MiB chunks. On any exception a synchronous retry
-                    // with 256 KiB chunks reuses the same stream.
+                    // The first attempt uses 1 MiB chunks. On any exception or failed status a
+                    // synchronous retry with 256 KiB chunks reuses the same stream.
                     request.ChunkSize = 1048576;
                     request.ProgressChanged += progress =>
                     {
@@ -934,7 +942,12 @@ namespace GarvaNia
                             mainFormInstance.TransferStatusBarLabel.Text = String.Empty;
                         }
                     };
-                    await request.UploadAsync();
+                    // A failed upload is reported through its status; the retry below takes it.
+                    var uploadProgress = await request.UploadAsync();
+                    if (uploadProgress.Status != UploadStatus.Completed)
+                    {
+                        throw uploadProgress.Exception;
+                    }
                 }
                 catch (Exception exp)
                 {
@@ -944,7 +957,10 @@ namespace GarvaNia
 
                         var request = m_driveService.Files.Update(file, fileId, stream, file.MimeType);
                         request.ChunkSize = 262144;
-                        request.Upload();
+                        if (request.Upload().Status != UploadStatus.Completed)
+                        {
+                            return false;
+                        }
                     }
                     catch (Exception exp1)
                     {
@@ -956,6 +972,11 @@ namespace GarvaNia
                     if (stream != null)
                     {
                         stream.Close();
+                    }
+                    // The GUID-named copy has been read; the original stays.
+                    if (tmpFilePath != localFilePath)
+                    {
+                        System.IO.File.Delete(tmpFilePath);
                     }
                 }
 

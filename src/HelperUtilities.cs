@@ -132,6 +132,8 @@ namespace GarvaNia
 
             if (regKey != null && regKey.GetValue("Content Type") != null)
                 mimeType = regKey.GetValue("Content Type").ToString();
+            if (regKey != null)
+                regKey.Close();
 
             return mimeType;
         }
@@ -253,12 +255,12 @@ namespace GarvaNia
             if (String.IsNullOrEmpty(folderName))
                 return "_unknown";
 
-            // GetInvalidPathChars does not include ':', '*' or '?', so they are added to the class
-            // by hand. Replacing the backslash keeps the result a single folder level: "a:b?c"
+            // GetInvalidPathChars does not include ':', '*', '?' or '/', so they are added to the
+            // class by hand. Replacing both slashes keeps the result a single folder level: "a:b/c"
             // becomes "a_b_c".
             char[] invalidChars = Path.GetInvalidPathChars();
             string invalidCharsString = new String(invalidChars);
-            invalidCharsString = "[" + invalidCharsString + @":*?\\]";        //the regex also replaces ':', '*', '?' and backslashes
+            invalidCharsString = "[" + invalidCharsString + @":*?/\\]";        //the regex also replaces ':', '*', '?', slashes and backslashes
             string cleanName = System.Text.RegularExpressions.Regex.Replace(folderName, invalidCharsString, "_");
             if (cleanName.Length > 100)
                 cleanName = cleanName.Substring(0, 100);

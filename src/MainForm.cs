@@ -944,6 +944,11 @@ namespace GarvaNia
                 progressForm.ShowFileSize(file.FileSize ?? 0);
                 return await m_driveApi.DownloadFileToLocalFolderWithProgress(file, localFolderPath, progressForm) ? 0 : 1;
             }
+            catch (OperationCanceledException)
+            {
+                // Cancel is no error; the callers see the token and stop.
+                return 0;
+            }
             catch (Exception exp)
             {
                 ErrorLogHelper.LogErrorMsg("Downloading " + file.Title + " failed.", exp);

@@ -98,6 +98,7 @@ namespace GarvaNia.Tests
             Assert.AreEqual("a_b.pdf", api.GetNormalizedNameWithRightExt(new File { Title = "a/b.pdf", MimeType = DocsMimeType.PDF }));
             Assert.AreEqual("__untitled", HelperUtilities.GetNormalizedFileName(""));
             Assert.AreEqual("a_b_c", HelperUtilities.GetNormalizedFolderName("a:b?c"));
+            Assert.AreEqual("http___example.com_a", HelperUtilities.GetNormalizedFolderName("http://example.com/a"));
         }
 
         [Test]

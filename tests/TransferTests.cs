@@ -115,7 +115,7 @@ namespace GarvaNia.Tests
         }
 
         [Test]
-        public void CancelStopsTheUploadBeforeTheNextFile()
+        public void CancelStopsTheUploadBeforeTheNextFileAndTheDownloadAtOnce()
         {
             MainForm form = OpenProjects();
             string[] files = { LocalFile("one.bin", 700000), LocalFile("two.bin", 700000) };
@@ -126,6 +126,15 @@ namespace GarvaNia.Tests
 
             WaitFor(() => Item(form, "plan.txt") != null, "the refreshed list");
             Assert.IsNull(Item(form, "two.bin"));
+
+            File manual = Run(SignedInApi().GetFilesAsync(GlobalVars.ROOT, null)).Items.Single(f => f.Title == "Manual.pdf");
+            var download = form.DownloadAsync(new[] { manual, (File)Item(form, "plan.txt").Tag }.ToList(), m_local);
+            ProgressForm().m_cancelTokenSource.Cancel();
+            Run(download);
+
+            Assert.Less(new FileInfo(Path.Combine(m_local, "Manual.pdf")).Length, 3145728, "not fetched again without the progress form");
+            Assert.IsFalse(System.IO.File.Exists(Path.Combine(m_local, "plan.txt")));
+            Assert.IsNull(ProgressForm(), "a cancel is no error");
         }
 
         /// <summary>
@@ -178,6 +187,22 @@ namespace GarvaNia.Tests
         }
 
         [Test]
+        public void AnEditCutOffByTheNetworkIsNotTakenAsSent()
+        {
+            MainForm form;
+            FileInEdit record = OpenReadme(out form);
+            DateTime openedTime = record.LastWriteTime;
+            int logStart = System.IO.File.Exists(ErrorLogPath) ? System.IO.File.ReadAllText(ErrorLogPath).Length : 0;
+            // The Drive goes away once the first 1 MiB chunk is in.
+            form.TransferStatusBarLabel.TextChanged += (s, e) => Server.Stop();
+            System.IO.File.WriteAllText(record.FileLocalPath, new string('e', 1700000));
+            System.IO.File.SetLastWriteTime(record.FileLocalPath, DateTime.Now.AddMinutes(1));
+
+            WaitFor(() => System.IO.File.ReadAllText(ErrorLogPath).Substring(logStart).Contains("Sending the edited file"), "the logged failure");
+            Assert.AreEqual(openedTime, record.LastWriteTime);
+        }
+
+        [Test]
         public void ATransferWithErrorsShowsTheErrorViewAndLogsThem()
         {
             MainForm form = OpenProjects();
@@ -190,10 +215,14 @@ namespace GarvaNia.Tests
         }
 
         [Test]
-        public void DownloadsWhereNoFileOrFolderCanBeMadeShowTheErrorView()
+        public void DownloadsThatFailShowTheErrorView()
         {
             MainForm form = OpenSignedInForm();
             WaitFor(() => Item(form, "Projects") != null, "My Drive's list");
+
+            Run(SignedInApi().DeleteFilePermanentlyAsync("pdf-manual"));
+            Run(form.DownloadAsync(new[] { (File)Item(form, "Manual.pdf").Tag }.ToList(), m_local));
+            Assert.IsTrue(ShowsErrorView(ProgressForm()), "a file no longer on the Drive");
 
             // Nothing can be made in /proc, not even by root.
             Run(form.DownloadAsync(new[] { (File)Item(form, "readme.txt").Tag }.ToList(), "/proc"));
