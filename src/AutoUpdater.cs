@@ -61,7 +61,7 @@ namespace GarvaNia
             {
                 try
                 {
-                    int temp = int.Parse(sp);
+                    int.Parse(sp);
                 }
                 catch
                 {

@@ -67,7 +67,7 @@ namespace GarvaNia
             {
                 tmpRootFolderPath = Path.GetTempPath();
             }
-            catch (Exception exp1)
+            catch (Exception)
             {
                 tmpRootFolderPath = System.Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             }            
@@ -419,7 +419,6 @@ namespace GarvaNia
 	    			return null;
 	    		}	    				    			   
 
-                File newFolderObject = null;
                 File body = new File();
                 body.Title = folderName;
                 body.MimeType = "application/vnd.google-apps.folder";
@@ -430,9 +429,7 @@ namespace GarvaNia
                 body.Parents = parents;
 
                 FilesResource.InsertRequest createFolderRequest = m_driveService.Files.Insert(body);
-                newFolderObject = await createFolderRequest.ExecuteAsync();
-
-                return newFolderObject;
+                return await createFolderRequest.ExecuteAsync();
 			}
 			catch (Exception exp)
 			{
@@ -458,7 +455,7 @@ namespace GarvaNia
                 // retried.
                 throw exp;
             }
-            catch (Exception exp)
+            catch (Exception)
             {
                 // One retry per call. A converting upload retries unconverted; a plain upload
                 // waits and retries with the same setting. An exception from the retry reaches the
@@ -548,7 +545,7 @@ namespace GarvaNia
                     {
                         // BytesSent is the running total, not the size of the last chunk. It is
                         // posted to the form's synchronization context, not set directly.
-                        UploadDownloadProgressForm.SynContext.Post(progressForm.UpdateProgressBar, (Int64)progress.BytesSent);
+                        UploadDownloadProgressForm.SynContext.Post(progressForm.UpdateProgressBar, progress.BytesSent);
                         if (progressForm.m_cancelTokenSource.Token.IsCancellationRequested == true)
                         {
                             // Throwing from the progress handler is how the form's cancel button
@@ -574,8 +571,7 @@ namespace GarvaNia
                     return null;
                 }
 
-                File rspFile = request.ResponseBody;
-                return rspFile;
+                return request.ResponseBody;
 			}
 		}
 
@@ -670,7 +666,7 @@ namespace GarvaNia
                 downloader.ChunkSize = 524288;
                 downloader.ProgressChanged += p =>
                 {
-                    UploadDownloadProgressForm.SynContext.Post(progressForm.UpdateProgressBar, (Int64)p.BytesDownloaded);
+                    UploadDownloadProgressForm.SynContext.Post(progressForm.UpdateProgressBar, p.BytesDownloaded);
                     if (progressForm.m_cancelTokenSource.Token.IsCancellationRequested == true)
                     {
                         throw new OperationCanceledException(progressForm.m_cancelTokenSource.Token);
@@ -695,10 +691,10 @@ namespace GarvaNia
                     }
                 }
             }
-            catch (Exception exp3)
+            catch (Exception exp)
             {
                 // Cancellation from the progress handler is passed to the caller, as for uploads.
-                if (exp3 is OperationCanceledException)
+                if (exp is OperationCanceledException)
                 {
                     throw;
                 }
@@ -729,9 +725,9 @@ namespace GarvaNia
                         }
                     }
                 }
-                catch (Exception exp4)
+                catch (Exception fallbackExp)
                 {
-                    ErrorLogHelper.LogErrorMsg("File downloading failed. ", exp4);
+                    ErrorLogHelper.LogErrorMsg("File downloading failed. ", fallbackExp);
                     return false;
                 }
             }
@@ -778,7 +774,7 @@ namespace GarvaNia
                         }
                     }
                 }
-                catch (Exception exp)
+                catch (Exception)
                 {
                     // If the file is being used, cancel the process and notify the user by a message box.
                     MessageBox.Show("The file '" + theFile.Title + "' is in use by another application or is syncing with Google Drive. Please close the application or wait a few seconds to reopen it.", "Cannot open", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -882,7 +878,7 @@ namespace GarvaNia
 
                 System.IO.File.Copy(localFilePath, tmpFilePath);
             }
-            catch (Exception exp2)
+            catch (Exception)
             {
                 // Falls back to the original path when the copy fails.
                 tmpFilePath = localFilePath; // When edit a local temp file, the above copy may fail because the file may be already removed from the Editing App list
@@ -899,7 +895,7 @@ namespace GarvaNia
                                              FileMode.Open,
                                              FileAccess.Read);
             }
-            catch (Exception exp1)
+            catch (Exception)
             {
                 if (stream != null)
                 {
@@ -949,7 +945,7 @@ namespace GarvaNia
                         throw uploadProgress.Exception;
                     }
                 }
-                catch (Exception exp)
+                catch (Exception)
                 {
                     try
                     {
@@ -962,7 +958,7 @@ namespace GarvaNia
                             return false;
                         }
                     }
-                    catch (Exception exp1)
+                    catch (Exception)
                     {
                         return false;
                     }
@@ -1018,8 +1014,7 @@ namespace GarvaNia
             }
 
             // No null-service check and no catch: failures reach the caller.
-            var trashedFile = await m_driveService.Files.Trash(fileId).ExecuteAsync();
-            return trashedFile;
+            return await m_driveService.Files.Trash(fileId).ExecuteAsync();
         }
 
         public async Task<File> UnTrashFileAsync(String fileId)
@@ -1029,8 +1024,7 @@ namespace GarvaNia
                 return null;
             }
 
-            var unTrashedFile = await m_driveService.Files.Untrash(fileId).ExecuteAsync();
-            return unTrashedFile;
+            return await m_driveService.Files.Untrash(fileId).ExecuteAsync();
         }
 
 
@@ -1043,7 +1037,7 @@ namespace GarvaNia
                 return;
             }
 
-            String deletedresult = await m_driveService.Files.Delete(fileId).ExecuteAsync();
+            await m_driveService.Files.Delete(fileId).ExecuteAsync();
         }
 
         /// <summary>
@@ -1071,11 +1065,9 @@ namespace GarvaNia
                 // Update sends the whole File object as the new metadata.
                 FilesResource.UpdateRequest updateRequest = m_driveService.Files.Update(theFile, theFile.Id);
 
-                File updatedFile = await updateRequest.ExecuteAsync();
-
-                return updatedFile;
+                return await updateRequest.ExecuteAsync();
             }
-            catch (Exception exp)
+            catch (Exception)
             {
                 return null;
             }
@@ -1097,9 +1089,7 @@ namespace GarvaNia
 
                 FilesResource.UpdateRequest updateRequest = m_driveService.Files.Update(theFile, theFile.Id);
 
-                File updatedFile = await updateRequest.ExecuteAsync();
-
-                return updatedFile;
+                return await updateRequest.ExecuteAsync();
             }
             catch (Exception exp)
             {
@@ -1123,8 +1113,7 @@ namespace GarvaNia
                     return null;
                 }
 
-                File updatedFile = await RenameFileAsync(theFile, newTitle);
-                return updatedFile;
+                return await RenameFileAsync(theFile, newTitle);
             }
             catch (Exception exp)
             {
@@ -1223,9 +1212,7 @@ namespace GarvaNia
                 return false;
             }
 
-            Boolean result = await MoveFileToAnotherFolderAsync(theFile.Id, originalParentFolderId, targetFolderId, false);
-
-            return result;
+            return await MoveFileToAnotherFolderAsync(theFile.Id, originalParentFolderId, targetFolderId, false);
         }
 
         // https://developers.google.com/drive/v2/reference/parents/insert
@@ -1280,7 +1267,7 @@ namespace GarvaNia
 
                 return true;
             }
-            catch (Exception exp)
+            catch (Exception)
             {
                 return false;
             }
@@ -1303,9 +1290,7 @@ namespace GarvaNia
 				// The copy is titled "Copy of " plus the given name; an empty name gives just
 				// "Copy of ".
 				copyFile.Title = "Copy of " + orgFileName;
-				File copiedFile = await m_driveService.Files.Copy(copyFile, fileId).ExecuteAsync();
-				
-				return copiedFile;
+				return await m_driveService.Files.Copy(copyFile, fileId).ExecuteAsync();
 			}
 			catch (Exception exp)
 			{

@@ -274,8 +274,7 @@ namespace GarvaNia
         {
             try
             {
-                bool willConvertUpload = Settings.Default.convertUpload;
-                return willConvertUpload;
+                return Settings.Default.convertUpload;
             }
             catch (Exception)
             {

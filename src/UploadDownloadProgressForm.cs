@@ -82,9 +82,8 @@ namespace GarvaNia
                 // Drops the two-character unit suffix of the total. If the label had no " of ",
                 // keeping is empty, this throws, and the catch below is used instead.
                 string fileSizeText = keeping.Substring(0, keeping.Length - 2); // 23 KB
-                long fileSize = 0;
                 string num = fileSizeText.Replace(",", string.Empty);
-                fileSize = Convert.ToInt64(num);
+                long fileSize = Convert.ToInt64(num);
 
                 if (fileSize > 0)
                 {
