@@ -49,7 +49,7 @@ namespace GarvaNia
         #region Properties
 
         public MainForm mainFormInstance { get; private set; }
-        public String m_OAuthAccessToken { get; private set; }
+        public String OAuthAccessToken { get; private set; }
 
 		#endregion
 
@@ -58,7 +58,7 @@ namespace GarvaNia
 		public GDriveAPI(MainForm mainForm)
 		{
 			mainFormInstance = mainForm;
-			m_OAuthAccessToken = null;			
+			OAuthAccessToken = null;			
 			
             // Get temp folder path
             String tmpRootFolderPath = String.Empty;
@@ -108,7 +108,7 @@ namespace GarvaNia
 				// Set last, so it is non-null only after both the authorization and the service
 				// creation succeeded. It is a snapshot and is not updated when the credential
 				// refreshes its token.
-				m_OAuthAccessToken = credential.Token.AccessToken;
+				OAuthAccessToken = credential.Token.AccessToken;
 			}
 			catch (Exception exp)
 			{
@@ -125,7 +125,7 @@ namespace GarvaNia
 		public async Task RevokeOAuthToken()
 		{
 			await m_GarvaNiaOauthDataStore.ClearAsync();
-			m_OAuthAccessToken = null;
+			OAuthAccessToken = null;
 		}
 
 	    /// <summary>

@@ -80,7 +80,7 @@ namespace GarvaNia
             await m_driveApi.OAuthInit();
 
             // The access token is set only when this sign-in succeeded; a revoked one stays null.
-            GlobalVars.UserAccountEmail = m_driveApi.m_OAuthAccessToken == null ? null : await m_driveApi.GetUserAccountAsync();
+            GlobalVars.UserAccountEmail = m_driveApi.OAuthAccessToken == null ? null : await m_driveApi.GetUserAccountAsync();
             bool signedIn = GlobalVars.UserAccountEmail != null;
             accountStatusLabel.Text = signedIn ? GlobalVars.UserAccountEmail : "Not signed in";
             signInMenuItem.Enabled = !signedIn;
