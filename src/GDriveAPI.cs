@@ -152,7 +152,7 @@ namespace GarvaNia
 	    			// see, not just top-level ones.
 	    			request.Q += " and '"+parentFolderId+"' in parents";
 	    		}	    		
-	    		request.OrderBy = "title";
+	    		request.OrderBy = GlobalVars.ORDERBYTITLE;
 	    		
 	    		// Only these fields are returned; every other property on the resulting File
 	    		// objects is null.
@@ -190,7 +190,7 @@ namespace GarvaNia
 	    		{
 	    			request.Q += " and '"+parentFolderId+"' in parents";
 	    		}	    		
-	    		request.OrderBy = "title";
+	    		request.OrderBy = GlobalVars.ORDERBYTITLE;
 	    		
 	    		request.Fields = "items(id,etag,selfLink,title,mimeType,description,labels,shared),nextLink,nextPageToken,selfLink";
 	    		
@@ -208,7 +208,7 @@ namespace GarvaNia
                                                        String pageToken,
                                                        Boolean trashed = false,
                                                        Nullable<Boolean> starred = null, Nullable<Boolean> sharedWithMe = null, String mimeType = null,
-                                                       String orderBy = "title")
+                                                       String orderBy = GlobalVars.ORDERBYTITLE)
         {
             String queryString = String.Empty;
 
@@ -269,7 +269,7 @@ namespace GarvaNia
 
         public async Task<FileList> GetFilesUsingQueryStringAsync(String queryString,
                                                                   String pageToken,
-                                                                  String orderBy = "title")
+                                                                  String orderBy = GlobalVars.ORDERBYTITLE)
         {
             try
             {
@@ -311,7 +311,7 @@ namespace GarvaNia
             // most 100 items.
             String queryString = "mimeType != 'application/vnd.google-apps.folder' and trashed = false";
 
-            return await GetFilesUsingQueryStringAsync(queryString, null, "modifiedDate desc");
+            return await GetFilesUsingQueryStringAsync(queryString, null, GlobalVars.ORDERBYMODIFIEDDATE);
         }
 
         public async Task<FileList> GetSharedWithMeAsync(String parentFolderId, String pageToken)
@@ -336,17 +336,17 @@ namespace GarvaNia
 
         public async Task<FileList> GetGoogleDocsAsync(String pageToken)
         {
-            return await GetFilesByApiAsync(null, pageToken, false, null, null, "application/vnd.google-apps.document", "modifiedDate desc");
+            return await GetFilesByApiAsync(null, pageToken, false, null, null, DocsMimeType.DOCUMENT, GlobalVars.ORDERBYMODIFIEDDATE);
         }
 
         public async Task<FileList> GetGoogleSheetsAsync(String pageToken)
         {
-            return await GetFilesByApiAsync(null, pageToken, false, null, null, "application/vnd.google-apps.spreadsheet", "modifiedDate desc");
+            return await GetFilesByApiAsync(null, pageToken, false, null, null, DocsMimeType.SPREADSHEET, GlobalVars.ORDERBYMODIFIEDDATE);
         }
 
         public async Task<FileList> GetGoogleSlidesAsync(String pageToken)
         {
-            return await GetFilesByApiAsync(null, pageToken, false, null, null, "application/vnd.google-apps.presentation", "modifiedDate desc");
+            return await GetFilesByApiAsync(null, pageToken, false, null, null, DocsMimeType.PRESENTATION, GlobalVars.ORDERBYMODIFIEDDATE);
         }
 
         public async Task<FileList> GetFilesInFolderAsync(String parentFolderId, String pageToken)
@@ -362,25 +362,25 @@ namespace GarvaNia
             // as a real folder id. Keep them in step with the move guard.
             switch (parentFolderId)
             {
-                case "Shared with me":
+                case GlobalVars.SHAREDWITHME:
                     result = await GetSharedWithMeAsync(null, pageToken);
                     break;
-                case "Starred":
+                case GlobalVars.STARRED:
                     result = await GetStarredAsync(pageToken);
                     break;
-                case "Trash":
+                case GlobalVars.TRASH:
                     result = await GetTrashedAsync(pageToken);
                     break;
-                case "Google Docs":
+                case GlobalVars.GOOGLE_DOCS:
                     result = await GetGoogleDocsAsync(pageToken);
                     break;
-                case "Google Sheets":
+                case GlobalVars.GOOGLE_SHEETS:
                     result = await GetGoogleSheetsAsync(pageToken);
                     break;
-                case "Google Slides":
+                case GlobalVars.GOOGLE_SLIDES:
                     result = await GetGoogleSlidesAsync(pageToken);
                     break;
-                case "Latest 100 items":
+                case GlobalVars.LATEST100:
                     result = await GetLatest100Async();
                     if (result != null)
                     {
@@ -421,7 +421,7 @@ namespace GarvaNia
 
                 File body = new File();
                 body.Title = folderName;
-                body.MimeType = "application/vnd.google-apps.folder";
+                body.MimeType = DocsMimeType.FOLDER;
                 List<ParentReference> parents = new List<ParentReference>();
                 ParentReference parent = new ParentReference();
                 parent.Id = parentFolderId;
@@ -579,7 +579,7 @@ namespace GarvaNia
         {
             String fileMimeType = file.MimeType;
 
-            if (fileMimeType == "application/vnd.google-apps.folder")
+            if (fileMimeType == DocsMimeType.FOLDER)
             {
                 return null;
             }
@@ -590,24 +590,24 @@ namespace GarvaNia
             // case here and use the default branch.
             switch (fileMimeType)
             {
-                case "application/vnd.google-apps.document":
+                case DocsMimeType.DOCUMENT:
                     // Native online files have no direct download link and must be exported. These
                     // keys must be present in ExportLinks, and ExportLinks requires the list
                     // request to have asked for exportLinks.
                     downloadUrl = file.ExportLinks["application/vnd.openxmlformats-officedocument.wordprocessingml.document"];
                     break;
-                case "application/vnd.google-apps.spreadsheet":
+                case DocsMimeType.SPREADSHEET:
                     downloadUrl = file.ExportLinks["application/vnd.openxmlformats-officedocument.spreadsheetml.sheet"];
                     break;
-                case "application/vnd.google-apps.presentation":
+                case DocsMimeType.PRESENTATION:
                     downloadUrl = file.ExportLinks["application/vnd.openxmlformats-officedocument.presentationml.presentation"];
                     break;
-                case "application/vnd.google-apps.drawing":
+                case DocsMimeType.DRAWING:
                     {
                         downloadUrl = file.ExportLinks["image/jpeg"];
                     }
                     break;
-                case "application/vnd.google-apps.script":
+                case DocsMimeType.SCRIPT:
                     downloadUrl = file.ExportLinks["application/vnd.google-apps.script+json"];
                     break;
                 default:
@@ -631,7 +631,7 @@ namespace GarvaNia
         public async Task<bool> DownloadFileAsync(File file, String destFilePath, UploadDownloadProgressForm progressForm = null)
         {
             String fileMimeType = file.MimeType;
-            if (fileMimeType == "application/vnd.google-apps.folder")
+            if (fileMimeType == DocsMimeType.FOLDER)
             {                                        
                 return false;
             }
@@ -703,7 +703,7 @@ namespace GarvaNia
                 int ranNum = (new Random()).Next(1, 1000);
                 await TaskEx.Delay(1000 + ranNum);
 
-                if (file.MimeType == "application/vnd.google-apps.file")
+                if (file.MimeType == DocsMimeType.FILE)
                 {
                     downloadUrl = file.SelfLink + "?alt=media";
                 }
@@ -819,29 +819,29 @@ namespace GarvaNia
             // "Budget.xlsx". A sheet titled "Report.docx" becomes "Report.docx.xlsx".
             String fileNameExt = Path.GetExtension(fileName).ToUpper();
 
-            if (theFile.MimeType == "application/vnd.google-apps.document" && fileNameExt != ".DOCX")
+            if (theFile.MimeType == DocsMimeType.DOCUMENT && fileNameExt != ".DOCX")
             {
                 fileName += ".docx";
             }
 
-            if (theFile.MimeType == "application/vnd.google-apps.spreadsheet" && fileNameExt != ".XLSX")
+            if (theFile.MimeType == DocsMimeType.SPREADSHEET && fileNameExt != ".XLSX")
             {
                 fileName += ".xlsx";
             }
 
-            if (theFile.MimeType == "application/vnd.google-apps.presentation" && fileNameExt != ".PPTX")
+            if (theFile.MimeType == DocsMimeType.PRESENTATION && fileNameExt != ".PPTX")
             {
                 fileName += ".pptx";
             }
 
             // Forms get .xlsx too.
-            if (theFile.MimeType == "application/vnd.google-apps.form" && fileNameExt != ".XLSX")
+            if (theFile.MimeType == DocsMimeType.FORM && fileNameExt != ".XLSX")
             {
                 fileName += ".xlsx";
             }
 
             // Drawings are exported as JPEG, hence .jpg.
-            if (theFile.MimeType == "application/vnd.google-apps.drawing" && fileNameExt != ".JPG")
+            if (theFile.MimeType == DocsMimeType.DRAWING && fileNameExt != ".JPG")
             {
                 fileName += ".jpg";
             }
@@ -1128,19 +1128,19 @@ namespace GarvaNia
             switch (mimeType)
             {
                 // Google Docs
-                case "application/vnd.google-apps.document":
+                case DocsMimeType.DOCUMENT:
                     return "https://docs.google.com/document/";
                 // Google Sheets
-                case "application/vnd.google-apps.spreadsheet":
+                case DocsMimeType.SPREADSHEET:
                     return "https://docs.google.com/spreadsheets/";
                 // Google Slides
-                case "application/vnd.google-apps.presentation":
+                case DocsMimeType.PRESENTATION:
                     return "https://docs.google.com/presentation/";
                 // Google Forms
-                case "application/vnd.google-apps.form":
+                case DocsMimeType.FORM:
                     return "https://docs.google.com/forms/";
                 // Google Drawings
-                case "application/vnd.google-apps.drawing":
+                case DocsMimeType.DRAWING:
                     return "https://docs.google.com/drawings/";
                 default:
                     break;
@@ -1156,11 +1156,11 @@ namespace GarvaNia
             {
                 // Only the five native online types are accepted; any other MIME type returns null
                 // before any request is made.
-                if (mimeType != "application/vnd.google-apps.document" &&
-                    mimeType != "application/vnd.google-apps.spreadsheet" &&
-                    mimeType != "application/vnd.google-apps.presentation" &&
-                    mimeType != "application/vnd.google-apps.form" &&
-                    mimeType != "application/vnd.google-apps.drawing")
+                if (mimeType != DocsMimeType.DOCUMENT &&
+                    mimeType != DocsMimeType.SPREADSHEET &&
+                    mimeType != DocsMimeType.PRESENTATION &&
+                    mimeType != DocsMimeType.FORM &&
+                    mimeType != DocsMimeType.DRAWING)
                 {
                     return null;
                 }               
@@ -1179,7 +1179,7 @@ namespace GarvaNia
                 if (newCreatedFile != null)
                 {
                     // Remove the "root"
-                    await m_driveService.Parents.Delete(newCreatedFile.Id, "root").ExecuteAsync();
+                    await m_driveService.Parents.Delete(newCreatedFile.Id, GlobalVars.ROOT).ExecuteAsync();
                     // Move the file to the parent folder
                     await m_driveService.Parents.Insert(parent, newCreatedFile.Id).ExecuteAsync();
                     String mustOpenInBrowserUrlToPerpareFileData = GetRightURLPrefixForNewFile(mimeType) + "d/" + newCreatedFile.Id + "/edit";
@@ -1233,13 +1233,13 @@ namespace GarvaNia
                 // These are the smart-view names that GetFilesAsync routes to queries. They are
                 // not folders and cannot be move targets, so keep this list in step with that
                 // switch.
-                if (targetFolderId == "Latest 100 items" ||
-                    targetFolderId == "Shared with me" ||
-                    targetFolderId == "Starred" ||
-                    targetFolderId == "Trash" ||
-                    targetFolderId == "Google Docs" ||
-                    targetFolderId == "Google Sheets" ||
-                    targetFolderId == "Google Slides")
+                if (targetFolderId == GlobalVars.LATEST100 ||
+                    targetFolderId == GlobalVars.SHAREDWITHME ||
+                    targetFolderId == GlobalVars.STARRED ||
+                    targetFolderId == GlobalVars.TRASH ||
+                    targetFolderId == GlobalVars.GOOGLE_DOCS ||
+                    targetFolderId == GlobalVars.GOOGLE_SHEETS ||
+                    targetFolderId == GlobalVars.GOOGLE_SLIDES)
                 {
                     return false;
                 }

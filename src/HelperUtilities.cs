@@ -73,37 +73,37 @@ namespace GarvaNia
         {
             if (!String.IsNullOrEmpty(fileMimeType))
             {
-                if (fileMimeType == "application/vnd.google-apps.file")
+                if (fileMimeType == DocsMimeType.FILE)
                 {
                     return 0;
                 }
-                else if (fileMimeType == "application/vnd.google-apps.folder")
+                else if (fileMimeType == DocsMimeType.FOLDER)
                 {
                     // Index 1 is what ListViewColumnSorter treats as a folder; keep the two in
                     // step.
                     return 1;
                 }
-                else if (fileMimeType == "application/vnd.google-apps.document")
+                else if (fileMimeType == DocsMimeType.DOCUMENT)
                 {
                     return 2;
                 }
-                else if (fileMimeType == "application/vnd.google-apps.spreadsheet")
+                else if (fileMimeType == DocsMimeType.SPREADSHEET)
                 {
                     return 3;
                 }
-                else if (fileMimeType == "application/vnd.google-apps.presentation")
+                else if (fileMimeType == DocsMimeType.PRESENTATION)
                 {
                     return 4;
                 }
-                else if (fileMimeType == "application/vnd.google-apps.drawing")
+                else if (fileMimeType == DocsMimeType.DRAWING)
                 {
                     return 5;
                 }
-                else if (fileMimeType == "application/vnd.google-apps.form")
+                else if (fileMimeType == DocsMimeType.FORM)
                 {
                     return 6;
                 }
-                else if (fileMimeType == "application/pdf")
+                else if (fileMimeType == DocsMimeType.PDF)
                 {
                     return 7;
                 }
@@ -168,7 +168,7 @@ namespace GarvaNia
                 case "ODT":
                 case "SXW":
                     //Google Doc formats.
-                    mimeType = "application/vnd.google-apps.document";
+                    mimeType = DocsMimeType.DOCUMENT;
                     break;
 
                 case "CSV":
@@ -179,14 +179,14 @@ namespace GarvaNia
                 case "XLSX":
                 case "ODS":
                     //Google Sheets formats
-                    mimeType = "application/vnd.google-apps.spreadsheet";
+                    mimeType = DocsMimeType.SPREADSHEET;
                     break;
 
                 case "PPT":
                 case "PPTX":
                 case "PPS":
                     //Google Slides formats.
-                    mimeType = "application/vnd.google-apps.presentation";
+                    mimeType = DocsMimeType.PRESENTATION;
                     break;
 
                 default:

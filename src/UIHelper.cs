@@ -10,7 +10,7 @@ namespace GarvaNia
         {
             // Only top-level nodes are searched for the root. SingleOrDefault throws if more than
             // one top-level node is named "root".
-            var rootNode = driveTreeview.Nodes.Cast<TreeNode>().SingleOrDefault(r => r.Name == "root");     //因为treeview不是真正的树，节点不能直接迭代，要有替代方法
+            var rootNode = driveTreeview.Nodes.Cast<TreeNode>().SingleOrDefault(r => r.Name == GlobalVars.ROOT);     //因为treeview不是真正的树，节点不能直接迭代，要有替代方法
 
             if (folderId == GlobalVars.ROOT)
                 return rootNode;
