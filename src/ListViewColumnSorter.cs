@@ -150,10 +150,10 @@ namespace GarvaNia
                 default:
                     // Other columns compare their display text, so SortColumn must be a valid
                     // SubItems index.
-                    var xsubitemtext1 = listviewX.SubItems[columnToSort].Text;
-                    var ysubitemtext1 = listviewY.SubItems[columnToSort].Text;
+                    xsubitemtext = listviewX.SubItems[columnToSort].Text;
+                    ysubitemtext = listviewY.SubItems[columnToSort].Text;
 
-                    compareResult = string.Compare(xsubitemtext1, ysubitemtext1);
+                    compareResult = string.Compare(xsubitemtext, ysubitemtext);
                     break;
             }
 
